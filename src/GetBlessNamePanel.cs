@@ -24,6 +24,12 @@ public class GetBlessNamePanel : BasePanel
         closeBtn.onClick.AddListener(OnExit);
     }
 
+    public void Init(string title)
+    {
+        nameTxt.text = title;
+        feedbacks.PlayFeedbacks();
+    }
+
     public override void OnExit()
     {
         base.OnExit();

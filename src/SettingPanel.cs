@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using WeChatWASM;
-using static UnityEngine.GraphicsBuffer;
 /// <summary>
 /// 设置界面
 /// </summary>
