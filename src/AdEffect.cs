@@ -259,11 +259,13 @@ public class AdEffect : MonoBehaviour
         // The dismissal bar is itself the button, and tapping it reopens the ad panel.
         cancel.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(OpenBlessAd);
 
-        // Running out clears isBlessExist, which lets taps roll again.
+        // Running out clears isBlessExist, which lets taps roll again, and takes the bar's count
+        // off catEffect.
         countdown.CountdownCompleteEvent.AddListener(() =>
         {
             cancel.SetActive(false);
             isBlessExist = false;
+            HideCatEffect();
         });
         cancel.SetActive(false);
     }
@@ -444,8 +446,7 @@ public class AdEffect : MonoBehaviour
             if (isRedBagAdCD || isRedBagExist || isRedBagAdCD2)//红包雨冷卻中不播放也不增加概率
                 return;
 
-        // A miss leaves clickRedBagRatio unchanged, so the red bag chance stays at Ratio on every
-        // tap.
+        // A miss raises the red bag chance by Ratio, as the bless and cat rolls do.
         float random = UnityEngine.Random.Range(0f, 100f);
         if (random < clickRedBagRatio || clickShare)
         {
@@ -453,6 +454,8 @@ public class AdEffect : MonoBehaviour
             clickRedBagRatio = clickRedBagCfg.Ratio;
             StartRedBagAdCD2();
         }
+        else
+            clickRedBagRatio += clickRedBagCfg.Ratio;
         DebugManager.Log($"点击红包概率 random:{random}   ：{clickRedBagRatio}");
     }
 

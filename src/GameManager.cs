@@ -219,14 +219,14 @@ public class GameManager : Singleton<GameManager>
             CurClickCnt -= CurNeedExp;
             levelUpTimes++;
             isLevelUp = true;
+            // Each new level is charged at its own requirement.
+            InitData();
         }
 
-        // One red envelope is granted per level gained. Level and count are saved here, and the
-        // new requirement is loaded only after the loop ends.
+        // One red envelope is granted per level gained. Level and count are saved here.
         if (levelUpTimes > 0)
         {
             SaveIntData(keyLevel, CurLevel);
-            InitData();
             CurRedBagCnt = AddIntData(keyRedBag, levelUpTimes);
         }
 
@@ -333,12 +333,12 @@ public class GameManager : Singleton<GameManager>
             staticProRate.Add(totalProRate);
         }
 
-        // A roll in [0,total) takes the first running total it does not exceed. With the totals
-        // above, a roll of 60 gives count 1. An empty config returns 0.
+        // A roll in [0,total) takes the first running total above it. With the totals above, a
+        // roll of 60 gives count 1 and a roll of 50 too. An empty config returns 0.
         var randomId = UnityEngine.Random.Range(0, totalProRate);
         for (var i = 0; i < staticProRate.Count; i++)
         {
-            if (randomId <= staticProRate[i])
+            if (randomId < staticProRate[i])
             {
                 needFixCnt = fixRateDatas[i][0];
                 break;
@@ -544,6 +544,7 @@ public class GameManager : Singleton<GameManager>
             FirstWishDay = ((int)GetIntData(keyFirstWishDay, 0)).ToString(),
             AudioOpen = ((int)GetIntData(keyAudioOpen, 0)).ToString(),
             BGMOpen = ((int)GetIntData(keyBGMOpen, 0)).ToString(),
+            UserArea = ((int)GetIntData(keyUserArea, 0)).ToString(),
         };
 
         CallSetUserData(userData);
@@ -1049,9 +1050,9 @@ public class GameManager : Singleton<GameManager>
         }
         else
         {
-            // Here the callback is never called.
             File.WriteAllBytes(mFileName, bytes);
             Debug.Log("CaptureByUI path：" + mFileName);
+            callback?.Invoke(mFileName);
         }
     }
     

@@ -274,13 +274,13 @@ public class GamePanel : BasePanel
     }
 
     /// <summary>
-    /// The flag is ignored; every title is always shown.
+    /// Shows or hides every title slot.
     /// </summary>
     private void ShowRandomTitles(bool flag)
     {
         foreach (var item in titles)
         {
-            item.SetActive(true);
+            item.SetActive(flag);
         }
     }
 

@@ -239,11 +239,11 @@ public class RedBagRainPanel : BasePanel
 		foreach (KeyValuePair<int, int> pair in increment)
 		{
 			//发放本轮红包雨收获的祝福语
-			gameMgr.GetDicIntData(gameMgr.keyHadTitle);
+			gameMgr.GetDicIntData(gameMgr.keyHadTitle).TryGetValue(pair.Key, out var hadNum);
 
-			// The amount stored is capped at the Limit of title 1, while the row still shows the
-			// full count caught.
-			int newCnt = Math.Min(maxCnt, pair.Value);
+			// The held count plus the count caught is stored, capped at the Limit of title 1, while
+			// the row shows the count caught.
+			int newCnt = Math.Min(maxCnt, hadNum + pair.Value);
 			gameMgr.AddStringDicData(gameMgr.keyHadTitle, pair.Key, newCnt);
 
 			//如果当前标题为随机标题，刷新对应数据

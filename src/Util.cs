@@ -323,9 +323,8 @@ public static class Util
     {
         originalstr = originalstr.Replace(splitStrs[3].ToString(), "").Replace(splitStrs[4].ToString(), "");
         string[] strarray = originalstr.Split(splitStrs[0]);
-        // Values are passed straight to Color without scaling, so "(255,255,255,255)" yields
-        // components of 255, not 1.
-        return new Color(float.Parse(strarray[0]), float.Parse(strarray[1]), float.Parse(strarray[2]), float.Parse(strarray[3]));
+        // Each part is scaled from 0-255 to 0-1.
+        return new Color(float.Parse(strarray[0]) / 255f, float.Parse(strarray[1]) / 255f, float.Parse(strarray[2]) / 255f, float.Parse(strarray[3]) / 255f);
     }
 
     public static float Range()

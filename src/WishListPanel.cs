@@ -79,7 +79,7 @@ public class WishListPanel : BasePanel
             totalPageCnt = wishes.Count;
 
             UpdatePageTxt();
-            firstContent.text = wishes[0];
+            firstContent.text = wishes[curInd];
         }
         else {
             PageTxt.text = "0/0";

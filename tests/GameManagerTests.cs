@@ -1,0 +1,31 @@
+using WeChatWASM;
+using Xunit;
+
+public class GameManagerTests : GameTest
+{
+    [Fact]
+    public void OneLargeGainChargesEachLevelAtItsOwnRequirement()
+    {
+        WXBase.StorageSetIntSync("Level", 5);
+        WXBase.StorageSetIntSync("BlessingCnt", 8);
+        var manager = Start();
+
+        Assert.True(manager.AddBlessingCnt(100));
+
+        Assert.Equal(10, manager.CurLevel);
+        Assert.Equal(18, manager.CurClickCnt);
+        Assert.Equal(20, manager.CurNeedExp);
+        Assert.Equal(5, manager.CurRedBagCnt);
+    }
+
+    [Fact]
+    public void AWeightedCountRollOnARunningTotalFallsIntoTheNextBucket()
+    {
+        var manager = Start();
+        // ConstConfig 9 is "0,20|2,40|4,40": running totals 20, 60, 100.
+        NextIntRoll(100, 20);
+        Assert.Equal(2, manager.GetNeedFixCnt(9));
+        NextIntRoll(100, 19);
+        Assert.Equal(0, manager.GetNeedFixCnt(9));
+    }
+}
