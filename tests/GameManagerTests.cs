@@ -1,8 +1,25 @@
+using UnityEngine;
 using WeChatWASM;
 using Xunit;
 
 public class GameManagerTests : GameTest
 {
+    [Fact]
+    public void ProgressLevelAndRedEnvelopesAreKeptForTheNextStart()
+    {
+        Start();
+        Assert.Equal("0/10", Text("GamePanel/blessingCnt"));
+        Click("ReadyPanel/closeBtn");
+        for (var i = 0; i < 12; i++) Click("GamePanel/goBtn");
+        PlayerLoop.Clear();
+
+        Start();
+
+        Assert.Equal("2", Text("GamePanel/LvCnt"));
+        Assert.Equal("2/10", Text("GamePanel/blessingCnt"));
+        Assert.Equal("x1", Text("GamePanel/redBag/Text"));
+    }
+
     [Fact]
     public void OneLargeGainChargesEachLevelAtItsOwnRequirement()
     {
