@@ -7,12 +7,6 @@ using Xunit;
 
 public class GamePanelTests : GameTest
 {
-    private static bool Lit(string title)
-    {
-        var slot = Enumerable.Range(0, 4).Select(i => "GamePanel/titles/" + i).First(path => Text(path + "/Name") == title);
-        return Shown(slot + "/tx_YXYY");
-    }
-
     [Fact]
     public void TheReadyPopupShowsTheLevelOneTapCountAndClosingItShowsTheTitles()
     {
