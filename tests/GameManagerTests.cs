@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using WeChatWASM;
 using Xunit;
@@ -44,5 +46,37 @@ public class GameManagerTests : GameTest
         Assert.Equal(2, manager.GetNeedFixCnt(9));
         NextIntRoll(100, 19);
         Assert.Equal(0, manager.GetNeedFixCnt(9));
+    }
+
+    [Fact]
+    public void DictionaryStringsAppendNewKeysAndRebuildOnAChangedOne()
+    {
+        var manager = Start();
+        manager.AddStringDicData("dic", 3, 1);
+        manager.AddStringDicData("dic", 5, 2);
+        Assert.Equal("3,1|5,2", manager.GetStringData("dic"));
+
+        manager.AddStringDicData("dic", 3, 9);
+
+        Assert.Equal("3,9|5,2", manager.GetStringData("dic"));
+        manager.SaveAllStringDicData("dic", new Dictionary<string, string>());
+        Assert.Empty(manager.GetDicIntData("dic"));
+    }
+
+    [Fact]
+    public void ListStringsJoinWithBarsAndABlankOneReadsAsNull()
+    {
+        var manager = Start();
+        Assert.Null(manager.GetStringListData("list"));
+        manager.AddStringListData("list", "a");
+        manager.AddStringListData("list", "b");
+        Assert.Equal("a|b", manager.GetStringData("list"));
+
+        manager.SaveStringListData("list", new List<string> { "1", "x" });
+
+        Assert.Equal(new List<string> { "1", "x" }, manager.GetStringListData("list"));
+        Assert.Throws<FormatException>(() => manager.GetIntListData("list"));
+        manager.SaveStringListData("list", new List<string> { "1", "2" });
+        Assert.Equal(new List<int> { 1, 2 }, manager.GetIntListData("list"));
     }
 }

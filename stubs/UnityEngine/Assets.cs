@@ -153,6 +153,7 @@ namespace UnityEngine
         private static readonly JsonSerializerOptions options = new JsonSerializerOptions
         {
             IncludeFields = true,
+            Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { SerializedFieldsOnly } }
         };
 

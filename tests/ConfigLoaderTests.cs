@@ -1,0 +1,33 @@
+using Xunit;
+
+public class ConfigLoaderTests
+{
+    private class MissingConfig : Config
+    {
+    }
+
+    [Fact]
+    public void AMissingTableGivesNull()
+    {
+        Assert.Null(ConfigLoader.GetConfig<MissingConfig>(1));
+        Assert.Null(ConfigLoader.GetConfigsList<MissingConfig>());
+        Assert.Null(ConfigLoader.GetConfigs<MissingConfig>());
+    }
+
+    [Fact]
+    public void AMissingIdGivesNullAndAPresentOneItsRow()
+    {
+        Assert.Null(ConfigLoader.GetConfig<TitleConfig>(999));
+        Assert.Equal("福星高照", ConfigLoader.GetConfig<TitleConfig>(1).Name);
+    }
+
+    [Fact]
+    public void ADuplicateIdFailsTheLoadAndLeavesTheRowsBeforeItCached()
+    {
+        Assert.Null(ConfigLoader.GetConfigsList<TitleConfig>("Configs/Test/DuplicateTitles"));
+
+        var cached = ConfigLoader.GetConfigsList<TitleConfig>("Configs/Test/DuplicateTitles");
+
+        Assert.Equal("甲", Assert.Single(cached).Name);
+    }
+}
