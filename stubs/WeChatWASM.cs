@@ -231,9 +231,7 @@ namespace WeChatWASM
 
     public enum AdOperationState
     {
-        LOAD_INTERNAL_ERROR,
-        LOAD_INVALID,
-        LOAD_FILL
+        LOAD_FILL = 2
     }
 
     public enum AdShowStrategy

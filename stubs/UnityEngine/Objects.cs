@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name;
-
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
@@ -100,8 +98,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-
-        public GameObject gameObject => this;
 
         public bool activeSelf => active;
 
@@ -218,11 +214,7 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public Vector3 position
-        {
-            get => parentTransform == null ? localPosition : parentTransform.position + localPosition;
-            set => localPosition = parentTransform == null ? value : value - parentTransform.position;
-        }
+        public Vector3 position => parentTransform == null ? localPosition : parentTransform.position + localPosition;
 
         public int childCount => children.Count;
 

@@ -33,7 +33,6 @@ namespace UnityEngine
         public static void Frame(float deltaTime = 0.1f)
         {
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
             var behaviours = Running();
             foreach (var behaviour in behaviours.Where(b => !b.started))
             {
@@ -189,7 +188,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsInitOnly || field.IsNotSerialized || typeof(Delegate).IsAssignableFrom(field.FieldType)) continue;
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(field.FieldType)) continue;
                     if (field.IsPublic || field.IsDefined(typeof(SerializeField))) yield return field;
                 }
             }
@@ -218,7 +217,7 @@ namespace UnityEngine
                     return listCopy;
             }
             var type = value.GetType();
-            if (type.IsPrimitive || type.IsEnum || !type.IsSerializable) return value;
+            if (type.IsPrimitive || type.IsEnum || !type.IsDefined(typeof(SerializableAttribute), false)) return value;
             var copy = type.IsValueType ? value : Activator.CreateInstance(type, true);
             CopyFields(value, copy, map);
             return copy;
