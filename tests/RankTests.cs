@@ -25,7 +25,7 @@ public class RankTests : GameTest
         Assert.Equal(colors[2], MainScene.Find("RankPanel/rankContent/2/RankNum").GetComponent<Text>().color);
         Assert.Equal(Color.white, MainScene.Find("RankPanel/rankContent/3/RankNum").GetComponent<Text>().color);
         Assert.Equal(colors[3], MainScene.Find("RankPanel/rankContent/5/State").GetComponent<Text>().color);
-        Assert.Equal(1, MainScene.Find("RankPanel/rankContent/0/Effect").childCount);
+        Assert.Single(MainScene.Find("RankPanel/rankContent/0/Effect").Cast<Transform>());
         Assert.True(Shown("RankPanel/rankContent/1/Icon"));
         Assert.False(Shown("RankPanel/rankContent/0/Icon"));
     }

@@ -171,7 +171,7 @@ namespace UnityEngine
         internal void DestroyTree()
         {
             foreach (var child in transform.children.ToList()) child.gameObject.DestroyTree();
-            transform.SetParent(null);
+            transform.SetParent(null, false);
             PlayerLoop.roots.Remove(this);
             foreach (var component in components) component.destroyed = true;
             destroyed = true;
@@ -208,17 +208,9 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         public Vector3 position => parentTransform == null ? localPosition : parentTransform.position + localPosition;
-
-        public int childCount => children.Count;
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
