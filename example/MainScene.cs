@@ -46,13 +46,25 @@ public static class MainScene
         return manager;
     }
 
-    /// <summary>A path below the Canvas; its first part is a panel named by its type. Null when absent.</summary>
+    /// <summary>
+    /// A path below the Canvas; its first part is a panel named by its type, the rest a path below the
+    /// panel or, where none stands there, the end of the first such path. Null when absent.
+    /// </summary>
     public static Transform Find(string path)
     {
         var parts = path.Split(new[] { '/' }, 2);
         var canvas = GameObject.Find("Canvas").transform;
         var panel = canvas.FindStrict(parts[0] + "(Clone)") ?? canvas.FindStrict(parts[0]);
-        return panel == null || parts.Length == 1 ? panel : panel.FindStrict(parts[1]);
+        if (panel == null || parts.Length == 1) return panel;
+        return panel.FindStrict(parts[1]) ?? panel.GetComponentsInChildren<Transform>(true)
+            .FirstOrDefault(item => EndsWith(item, parts[1].Split('/'), panel));
+    }
+
+    private static bool EndsWith(Transform item, string[] names, Transform panel)
+    {
+        for (var i = names.Length - 1; i >= 0; i--, item = item.parent)
+            if (item == panel || item.name != names[i]) return false;
+        return true;
     }
 
     /// <summary>Presses the button at the path; false when it is absent, hidden or disabled.</summary>

@@ -1,10 +1,14 @@
 // Stand-in for the Feel asset-store package (MoreMountains.Tools and MoreMountains.Feedbacks): not
-// Feel. MMCountdown counts down in Update and fires CountdownCompleteEvent at zero; MMFeedbacks plays
-// each of its feedbacks; MMSoundManager keeps the effects volume. Nothing is played or drawn.
+// Feel. MMCountdown counts down in Update, shows the seconds left in the Text on its object and fires
+// CountdownCompleteEvent at zero; MMFeedbacks plays each of its feedbacks (Initialization adds those
+// on its object to its list); MMFeedbackHide hides its object a delay after it plays; MMSoundManager
+// keeps the effects volume. Nothing is played or drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace MoreMountains.Tools
 {
@@ -38,8 +42,9 @@ namespace MoreMountains.Tools
         {
             if (!countdowning) return;
             currentTime -= Time.deltaTime;
-            if (currentTime > 0.0001f) return;
-            currentTime = 0;
+            if (currentTime <= 0.0001f) currentTime = 0;
+            if (TryGetComponent(out Text text)) text.text = ((int)Math.Ceiling(currentTime - 0.0001f)).ToString();
+            if (currentTime > 0) return;
             countdowning = false;
             CountdownCompleteEvent.Invoke();
         }
@@ -67,12 +72,32 @@ namespace MoreMountains.Feedbacks
         public AudioClip Sfx;
     }
 
+    public class MMFeedbackHide : MMFeedback
+    {
+        public float Delay = 1;
+
+        private float left = -1;
+
+        internal override void Play() => left = Delay;
+
+        private void Update()
+        {
+            if (left < 0) return;
+            left -= Time.deltaTime;
+            if (left > 0.0001f) return;
+            left = -1;
+            gameObject.SetActive(false);
+        }
+    }
+
     public class MMFeedbacks : MonoBehaviour
     {
         public List<MMFeedback> Feedbacks = new List<MMFeedback>();
 
         public void Initialization()
         {
+            foreach (var feedback in gameObject.components.OfType<MMFeedback>())
+                if (!Feedbacks.Contains(feedback)) Feedbacks.Add(feedback);
         }
 
         public void PlayFeedbacks()

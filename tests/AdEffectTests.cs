@@ -82,7 +82,8 @@ public class AdEffectTests : GameTest
         Click("GamePanel/goBtn");
         Assert.False(Shown("GamePanel/blessAdBar"));
         Assert.Equal("4/10", Text("GamePanel/blessingCnt"));
-        Assert.Equal(72, MainScene.Find("GamePanel/addParent/add2").GetComponent<Text>().fontSize);
+        Assert.Equal("+1", Text("GamePanel/addParent/add0"));
+        Assert.Equal(72, MainScene.Find("GamePanel/addParent/add0").GetComponent<Text>().fontSize);
     }
 
     [Fact]

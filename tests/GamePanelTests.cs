@@ -38,6 +38,11 @@ public class GamePanelTests : GameTest
         Assert.Equal("2/10", Text("GamePanel/blessingCnt"));
         Assert.Equal("+10", Text("GamePanel/addParent/add2"));
         Assert.Equal("x1", Text("GamePanel/redBag/Text"));
+
+        PlayerLoop.Run(1);
+        Click("GamePanel/goBtn");
+        Assert.Equal(new[] { "add0" }, MainScene.Find("GamePanel/addParent").Cast<Transform>().Where(add => add.gameObject.activeSelf).Select(add => add.name));
+        Assert.Equal("+10", Text("GamePanel/addParent/add0"));
     }
 
     [Fact]
@@ -72,6 +77,8 @@ public class GamePanelTests : GameTest
         var manager = Start();
         Click("ReadyPanel/closeBtn");
         var goBtn = MainScene.Find("GamePanel/goBtn").GetComponent<Button>();
+        Assert.False(Shown("GamePanel/wishTwin"));
+        Assert.False(Shown("GamePanel/wishTwinBlock"));
         for (var i = 0; i < 60 && goBtn.enabled; i++)
         {
             MainScene.Click("GamePanel/redBag");
@@ -79,6 +86,7 @@ public class GamePanelTests : GameTest
         }
         Assert.False(goBtn.enabled);
         Assert.True(Shown("GamePanel/wishTwin"));
+        Assert.True(Shown("GamePanel/wishTwinBlock"));
         Assert.Equal(1, manager.GetIntData(manager.keyRedBagWish));
 
         Click("GamePanel/wishTwin");

@@ -40,9 +40,15 @@ public class RedBagRainTests : GameTest
         Click("RedBagRainPanel/startBtn");
         for (var i = 0; i < 10; i++) Click("RedBagRainPanel/getBtn");
         var caught = int.Parse(Text("RedBagRainPanel/redBag/Text").TrimStart('+'));
-        PlayerLoop.Run(10);
+        PlayerLoop.Run(3);
+        Assert.Equal("6", Text("RedBagRainPanel/countdown"));
+        Assert.False(Shown("RedBagRainPanel/okBtn"));
+        PlayerLoop.Run(7);
 
         Assert.Equal($"本轮抢到{caught}个红包", Text("RedBagRainPanel/resultCnt"));
+        Assert.True(Shown("RedBagRainPanel/resultCnt"));
+        Assert.False(Shown("RedBagRainPanel/getBtn"));
+        Assert.False(Shown("RedBagRainPanel/countdown"));
         var rows = MainScene.Find("RedBagRainPanel/content").Cast<Transform>().Where(row => row.gameObject.activeSelf).ToList();
         Assert.Equal(caught, rows.Sum(row => int.Parse(row.Find("Count").GetComponent<Text>().text.TrimStart('x'))));
         Assert.Equal(1 + caught, manager.GetDicIntData(manager.keyHadTitle).Values.Sum());

@@ -196,7 +196,8 @@ namespace UnityEngine
     /// after the panel. Each null serialized object field of a component made here is filled: by the
     /// view where it names the field (a child path, a list of child paths, or a count of blank
     /// assets), else by a blank child named after the field, a blank asset or an empty list. A view key
-    /// holding a '/' is a child path to make, mapped to the names of the components it carries.
+    /// holding a '/' is a child path to make, mapped to the names of the components it carries. The
+    /// view's "hidden" key lists the child paths that start inactive.
     /// </summary>
     internal static class Views
     {
@@ -216,6 +217,8 @@ namespace UnityEngine
             }
             var type = FindType(name);
             if (type != null) Fill(root.AddComponent(type), view);
+            if (viewJson != null && view.TryGetProperty("hidden", out var hidden))
+                foreach (var path in hidden.EnumerateArray()) root.transform.Find(path.GetString()).gameObject.SetActive(false);
             return root;
         }
 
