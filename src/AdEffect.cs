@@ -28,6 +28,7 @@ public class AdEffect : MonoBehaviour
     /// chance.
     /// </summary>
     public bool isBlessAdCD2;
+    Timer blessCD2Timer;
 
     /// <summary>
     /// 祝福广告存在
@@ -60,6 +61,7 @@ public class AdEffect : MonoBehaviour
     /// </summary>
     public bool isCatAdCD;
     public bool isCatAdCD2;
+    Timer catCD2Timer;
 
     /// <summary>
     /// 广告猫猫存在
@@ -88,6 +90,7 @@ public class AdEffect : MonoBehaviour
     /// </summary>
     public bool isRedBagAdCD;
     public bool isRedBagAdCD2;
+    Timer redBagCD2Timer;
 
     /// <summary>
     /// 红包雨广告存在
@@ -111,8 +114,8 @@ public class AdEffect : MonoBehaviour
 
     Transform catEffect;
     /// <summary>
-    /// Counts the countdown bars that have been started. catEffect stays visible until this drops
-    /// to zero or below.
+    /// Counts the countdown bars that are shown. catEffect stays visible until this drops to zero
+    /// or below.
     /// </summary>
     int activeAdCnt;
 
@@ -281,7 +284,9 @@ public class AdEffect : MonoBehaviour
         {
             var cd = UnityEngine.Random.Range(cd2s[0], cd2s[1]);//每次生成不一样的冷却时间
             isBlessAdCD2 = true;
-            Timer.Register(cd, () =>
+            // A lockout still pending is cancelled, so its timer cannot end this one early.
+            blessCD2Timer?.Cancel();
+            blessCD2Timer = Timer.Register(cd, () =>
             {
                 isBlessAdCD2 = false;
             });
@@ -303,10 +308,12 @@ public class AdEffect : MonoBehaviour
     /// <param name="countdown"></param>
     void StartCountdown(MMCountdown countdown)
     {
-        // Each start adds one to activeAdCnt, including starts of the dismissal bars.
+        // Each bar that starts showing adds one to activeAdCnt, the dismissal bars too; a restart of
+        // a bar already shown adds nothing.
+        var shown = countdown.transform.parent.gameObject.activeSelf;
         countdown.transform.parent.SetActive(true);
         countdown.ResetCountdown();
-        activeAdCnt++;//倒计时开始的时候显示猫猫喵，倒计时结束的时候关闭
+        if (!shown) activeAdCnt++;//倒计时开始的时候显示猫猫喵，倒计时结束的时候关闭
         catEffect.SetActive(true);
     }
 
@@ -315,8 +322,11 @@ public class AdEffect : MonoBehaviour
     /// </summary>
     void StopCountdown(MMCountdown countdown)
     {
+        // A bar that was shown takes its count off catEffect.
+        var shown = countdown.transform.parent.gameObject.activeSelf;
         countdown.StopCountdown();
         countdown.transform.parent.SetActive(false);
+        if (shown) HideCatEffect();
     }
 
     /// <summary>
@@ -425,7 +435,8 @@ public class AdEffect : MonoBehaviour
         {
             var cd = UnityEngine.Random.Range(cd2s[0], cd2s[1]);//每次生成不一样的冷却时间
             isCatAdCD2 = true;
-            Timer.Register(cd, () =>
+            catCD2Timer?.Cancel();
+            catCD2Timer = Timer.Register(cd, () =>
             {
                 isCatAdCD2 = false;
             });
@@ -514,7 +525,8 @@ public class AdEffect : MonoBehaviour
         {
             var cd = UnityEngine.Random.Range(cd2s[0], cd2s[1]);//每次生成不一样的冷却时间
             isRedBagAdCD2 = true;
-            Timer.Register(cd, () =>
+            redBagCD2Timer?.Cancel();
+            redBagCD2Timer = Timer.Register(cd, () =>
             {
                 isRedBagAdCD2 = false;
             });

@@ -1,5 +1,5 @@
 // Stand-in for AlexanderBiggs' Timer package: not that package. A registered timer calls its action
-// once its seconds have passed; a hidden behaviour ticks the timers each frame.
+// once its seconds have passed unless it is cancelled; a hidden behaviour ticks the timers each frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,6 +25,9 @@ namespace AlexanderBiggs
             manager.timers.Add(timer);
             return timer;
         }
+
+        /// <summary>Drops the timer, so its action is never called.</summary>
+        public void Cancel() => manager.timers.Remove(this);
 
         private class TimerManager : MonoBehaviour
         {

@@ -35,6 +35,9 @@ public class AdEffectTests : GameTest
         Click("BlessAdPanel/cancelBtn");
         Assert.True(Shown("GamePanel/blessCancelBar"));
         Assert.True(Shown("GamePanel/catEffect"));
+        // Cancelled again from the bar, the bar restarts and still counts once.
+        Click("GamePanel/blessCancelBar");
+        Click("BlessAdPanel/cancelBtn");
 
         PlayerLoop.Run(10.5f);
 
@@ -98,6 +101,11 @@ public class AdEffectTests : GameTest
         Click("GamePanel/blessCancelBar");
 
         Assert.Contains("== BlessAdPanel ==", MainScene.Screen());
+        // Watched from the bar, the bar is stopped and the cat effect ends with the bless effect.
+        Click("BlessAdPanel/adBtn");
+        Assert.False(Shown("GamePanel/blessCancelBar"));
+        PlayerLoop.Run(20.5f);
+        Assert.False(Shown("GamePanel/catEffect"));
     }
 
     [Fact]
