@@ -85,8 +85,6 @@ public static class Drop
                         //减去随机到的组配置的百分比
                         maxWeight -= dropGroup[j].dropWeight;
                         dropGroup.Remove(dropGroup[j]);
-                        // Steps the index back after removal so the entry that moved into this
-                        // slot is checked next with the same leftover roll.
                         j--;
                         if (dropGroup.Count == 0 && resNum != 0)
                         {
@@ -99,6 +97,8 @@ public static class Drop
                             return returnDropLevels;
                         }
                     }
+                    // One roll gives one pick; the next pick takes a new roll.
+                    break;
                 }
                 else
                 {
@@ -112,7 +112,8 @@ public static class Drop
                 break;
             }
         }
-        return null;
+        // Past the cap the picks made so far, fixed ones included, are returned.
+        return returnDropLevels;
     }
 
     /// <summary>

@@ -17,15 +17,19 @@ public class DropTests : GameTest
     }
 
     [Fact]
-    public void EntriesNotPutBackAreDrawnOnce()
+    public void EntriesNotPutBackAreDrawnOnceEachByItsOwnRoll()
     {
+        var runs = 0;
         for (var seed = 0; seed < 20; seed++)
         {
             UnityEngine.Random.InitState(seed);
             var pool = Drop.RandomDropGroup(3).Select(d => d.propID).ToList();
             Assert.Equal(4, pool.Count);
             Assert.Equal(4, pool.Distinct().Count());
+            if (pool[1] == pool[0] + 1) runs++;
         }
+        // One roll picking the entries that follow its pick would make most pools runs.
+        Assert.InRange(runs, 0, 9);
     }
 
     [Fact]
