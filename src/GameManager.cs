@@ -624,7 +624,8 @@ public class GameManager : Singleton<GameManager>
 
                     SetUserCloudStorage();
                 },
-                fail = res => { },
+                // Without the cloud reply the game starts from local storage.
+                fail = res => { GameInit(); InitBgmVolumeSet(); },
                 complete = res => { }
             });
     }
@@ -996,7 +997,7 @@ public class GameManager : Singleton<GameManager>
         //转化为NowTime格式
         dt = TimeZone.CurrentTimeZone.ToLocalTime(dt);
 
-        DateTime newDate = DateTime.Now;
+        DateTime newDate = date;
         
         return (long)(newDate - dt).TotalSeconds;
     }
@@ -1032,6 +1033,7 @@ public class GameManager : Singleton<GameManager>
         tex.ReadPixels(new Rect(x, y, width, height), 0, 0);
         tex.Apply();
         var bytes = tex.EncodeToPNG();
+        Destroy(tex);
         if (IsWebGL())
         {
             var fsm = WXBase.GetFileSystemManager();
@@ -1067,6 +1069,7 @@ public class GameManager : Singleton<GameManager>
         tex.ReadPixels(new Rect(x, y, width, height), 0, 0);
         tex.Apply();
         var bytes = tex.EncodeToPNG();
+        Destroy(tex);
         if (IsWebGL())
         {
             mFileName = WXBase.env.USER_DATA_PATH + "/wish.png";

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using WeChatWASM;
 using Xunit;
 
@@ -19,6 +20,17 @@ public class PlatformTests : GameTest
         WXBase.cloud.Register("getRank", data => "{\"errCode\":1}");
         manager.CallGetAreaRank(result => regions = result);
         Assert.Null(regions);
+    }
+
+    [Fact]
+    public void AFailedUserDataRequestStartsTheGameFromLocalStorage()
+    {
+        var manager = Start();
+        WXBase.StorageDeleteAllSync();
+
+        typeof(GameManager).GetMethod("CallGetUserData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
+
+        Assert.Equal(1, WXBase.StorageGetIntSync("Level", 0));
     }
 
     [Fact]

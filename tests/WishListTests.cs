@@ -10,7 +10,7 @@ public class WishListTests : GameTest
     {
         var manager = Start();
         foreach (var wish in new[] { "愿望：一", "愿望：二", "愿望：三" }) manager.AddStringListData(manager.keyBlessingContents, wish);
-        manager.SaveIntData(manager.keyFirstWishDay, (int)manager.ConvertToUnixOfTime(DateTime.Now) - 36 * 3600);
+        manager.SaveIntData(manager.keyFirstWishDay, (int)manager.ConvertToUnixOfTime(DateTime.Now.AddHours(-36)));
 
         Click("GamePanel/wishListBtn");
         Assert.Equal("1/3", Text("WishListPanel/PageTxt"));
