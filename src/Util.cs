@@ -337,7 +337,7 @@ public static class Util
     {
         Vector2 v2;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, world,
-            canvas.GetComponent<Camera>(), out v2);
+            canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera, out v2);
         return v2;
     }
 

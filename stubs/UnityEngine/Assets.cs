@@ -110,8 +110,15 @@ namespace UnityEngine
     {
     }
 
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay
+    }
+
     public class Canvas : Behaviour
     {
+        public RenderMode renderMode;
+        public Camera worldCamera;
     }
 
     public class CanvasGroup : Behaviour
