@@ -26,8 +26,7 @@ public static class ConfigLoader
 
         Configs<T> configList = UnityEngine.JsonUtility.FromJson<Configs<T>>(fileContent);
 
-        // This is assigned before the loop, so after a duplicate id the partial table stays
-        // cached. Later calls then use it without reloading.
+        // A duplicate id fails the load and drops the partial table, so no call uses it.
         configs[path] = new Dictionary<int, Config>();
         foreach (var item in configList.info)
         {
@@ -38,6 +37,7 @@ public static class ConfigLoader
             catch (System.Exception)
             {
                 Debug.LogError($"配置表:{path} ID：{item.id}重复。");
+                configs.Remove(path);
                 return false;
             }
         }

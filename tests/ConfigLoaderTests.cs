@@ -22,12 +22,10 @@ public class ConfigLoaderTests
     }
 
     [Fact]
-    public void ADuplicateIdFailsTheLoadAndLeavesTheRowsBeforeItCached()
+    public void ADuplicateIdFailsTheLoadEachTime()
     {
         Assert.Null(ConfigLoader.GetConfigsList<TitleConfig>("Configs/Test/DuplicateTitles"));
 
-        var cached = ConfigLoader.GetConfigsList<TitleConfig>("Configs/Test/DuplicateTitles");
-
-        Assert.Equal("甲", Assert.Single(cached).Name);
+        Assert.Null(ConfigLoader.GetConfigsList<TitleConfig>("Configs/Test/DuplicateTitles"));
     }
 }
