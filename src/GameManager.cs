@@ -526,25 +526,25 @@ public class GameManager : Singleton<GameManager>
     {
         var userData = new GameUserData
         {
-            BlessingCnt = ((int)GetIntData(keyBlessingCnt, 0)).ToString(),
-            Level = ((int)GetIntData(keyLevel, 0)).ToString(),
+            BlessingCnt = GetIntData(keyBlessingCnt, 0).ToString(),
+            Level = GetIntData(keyLevel, 0).ToString(),
             BlessingContents = GetStringData(keyBlessingContents, null),
-            WishIconInd = ((int)GetIntData(keyWishIconInd, 0)).ToString(),
+            WishIconInd = GetIntData(keyWishIconInd, 0).ToString(),
             RandomTitles = GetStringData(keyRandomTitles, null),
             UnlcokCats = GetStringData(keyUnlcokCats, null),
-            UsingCatId = ((int)GetIntData(keyUsingCatId, 0)).ToString(),
-            TrusureBagExp = ((int)GetIntData(keyTrusureBagExp, 0)).ToString(),
-            TrusureBagLevel = ((int)GetIntData(keyTrusureBagLevel, 0)).ToString(),
+            UsingCatId = GetIntData(keyUsingCatId, 0).ToString(),
+            TrusureBagExp = GetIntData(keyTrusureBagExp, 0).ToString(),
+            TrusureBagLevel = GetIntData(keyTrusureBagLevel, 0).ToString(),
             HadTitle = GetStringData(keyHadTitle, null),
-            ClickReward = ((int)GetIntData(keyClickReward, 0)).ToString(),
-            RedBag = ((int)GetIntData(keyRedBag, 0)).ToString(),
-            RedBagWish = ((int)GetIntData(keyRedBagWish, 0)).ToString(),
-            RedBagWishNew = ((int)GetIntData(keyRedBagWishNew, 0)).ToString(),
-            ShareCDStartTime = ((int)GetIntData(keyShareCDStartTime, 0)).ToString(),
-            FirstWishDay = ((int)GetIntData(keyFirstWishDay, 0)).ToString(),
-            AudioOpen = ((int)GetIntData(keyAudioOpen, 0)).ToString(),
-            BGMOpen = ((int)GetIntData(keyBGMOpen, 0)).ToString(),
-            UserArea = ((int)GetIntData(keyUserArea, 0)).ToString(),
+            ClickReward = GetIntData(keyClickReward, 0).ToString(),
+            RedBag = GetIntData(keyRedBag, 0).ToString(),
+            RedBagWish = GetIntData(keyRedBagWish, 0).ToString(),
+            RedBagWishNew = GetIntData(keyRedBagWishNew, 0).ToString(),
+            ShareCDStartTime = GetIntData(keyShareCDStartTime, 0).ToString(),
+            FirstWishDay = GetIntData(keyFirstWishDay, 0).ToString(),
+            AudioOpen = GetIntData(keyAudioOpen, 0).ToString(),
+            BGMOpen = GetIntData(keyBGMOpen, 0).ToString(),
+            UserArea = GetIntData(keyUserArea, 0).ToString(),
         };
 
         CallSetUserData(userData);
@@ -997,9 +997,7 @@ public class GameManager : Singleton<GameManager>
         //转化为NowTime格式
         dt = TimeZone.CurrentTimeZone.ToLocalTime(dt);
 
-        DateTime newDate = date;
-        
-        return (long)(newDate - dt).TotalSeconds;
+        return (long)(date - dt).TotalSeconds;
     }
 
     /// <summary>

@@ -246,7 +246,7 @@ public class GamePanel : BasePanel
     private void UpdateExp()
     {
         // Divides by CurNeedExp before the zero check; the check below then forces a full bar.
-        LvFill.fillAmount = (float)gameMgr.CurClickCnt / (float)(gameMgr.CurNeedExp);
+        LvFill.fillAmount = (float)gameMgr.CurClickCnt / gameMgr.CurNeedExp;
         if (gameMgr.CurNeedExp == 0)
         {
             LvFill.fillAmount = 1;

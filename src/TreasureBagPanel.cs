@@ -77,7 +77,7 @@ public class TreasureBagPanel : BasePanel
 		// An Exp of 0 shows the bar as full, which also avoids dividing by zero.
 		if (curConfig.Exp != 0)
 		{
-			LvFill.fillAmount = ((float)curExp) / ((float)curConfig.Exp);
+			LvFill.fillAmount = (float)curExp / curConfig.Exp;
 
 		}
         else

@@ -330,7 +330,7 @@ public static class Util
     public static float Range()
     {
         // Returns one of 0.00–0.99 in steps of 0.01; 1 is never returned.
-        return UnityEngine.Random.Range(0, 100) / 100f * 1f;
+        return UnityEngine.Random.Range(0, 100) / 100f;
     }
 
     public static Vector2 WorldToCanvasPos(Canvas canvas, Vector3 world)
