@@ -112,7 +112,7 @@ public static class ConfigLoader
     /// </summary>
     public static List<T> GetConfigsList<T>(string path) where T : Config
     {
-        List<T> dic = new List<T>();
+        List<T> list = new List<T>();
         if (!configs.ContainsKey(path))
         {
             if (!LoadConfigs<T>(path))
@@ -121,8 +121,8 @@ public static class ConfigLoader
 
         foreach (var item in configs[path])
         {
-            dic.Add((T)item.Value);
+            list.Add((T)item.Value);
         }
-        return dic;
+        return list;
     }
 }

@@ -66,7 +66,7 @@ public static class Drop
 
         // Caps the draw loop at about 1000 passes so that a group whose weights never produce a
         // pick cannot hang the game.
-        int s = 0;
+        int loopCnt = 0;
         while (resNum > 0)
         {
             //比如1 三个值   dropGroup.Weight 3 3 12
@@ -105,8 +105,8 @@ public static class Drop
                     random -= dropGroup[j].dropWeight;
                 }
             }
-            s++;
-            if (s > 1000)
+            loopCnt++;
+            if (loopCnt > 1000)
             {
                 Debug.LogError("掉落配置出错！！ 进入死循环 :" + id.ToString());
                 break;

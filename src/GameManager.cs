@@ -601,12 +601,12 @@ public class GameManager : Singleton<GameManager>
                         SaveIntData(keyFirstWishDay, int.Parse(data.FirstWishDay));
                         SaveIntData(keyAudioOpen, int.Parse(data.AudioOpen));
                         SaveIntData(keyBGMOpen, int.Parse(data.BGMOpen));
-                        var tinyInt = 0;
+                        var userArea = 0;
                         // TryParse is used here, so a missing area leaves the stored area
                         // unchanged.
-                        if (int.TryParse(data.UserArea, out tinyInt))
+                        if (int.TryParse(data.UserArea, out userArea))
                         {
-                            SaveIntData(keyUserArea, tinyInt);
+                            SaveIntData(keyUserArea, userArea);
                         }
                     }
                     else
@@ -756,10 +756,10 @@ public class GameManager : Singleton<GameManager>
         ConfigLoader.GetConfigsList<TitleConfig>();
         // The pool comes from the drop group named by ConstConfig 3. Dictionary.Add throws if the
         // group yields the same title twice.
-        var l = Drop.RandomDropGroup((int)ConfigLoader.GetConfig<ConstConfig>(3).value);
-        for (int i = 0; i < l.Count; i++)
+        var dropGroupConfigs = Drop.RandomDropGroup((int)ConfigLoader.GetConfig<ConstConfig>(3).value);
+        for (int i = 0; i < dropGroupConfigs.Count; i++)
         {
-            var title = ConfigLoader.GetConfig<TitleConfig>(l[i].propID).Name;
+            var title = ConfigLoader.GetConfig<TitleConfig>(dropGroupConfigs[i].propID).Name;
             // Every pool title starts unlit with "0".
             randomTitles.Add(title, 0.ToString());
         }
@@ -880,7 +880,7 @@ public class GameManager : Singleton<GameManager>
     public bool LoadAd(string adUnitId, Action<bool> adClosed, out WXRewardedVideoAd ad)
     {
         // Returns true when no ad object is created, in which case ad is null.
-        var isAbt = false;
+        var noAd = false;
         if (IsWebGL())
         {
             ad = WXBase.CreateRewardedVideoAd(new WXCreateRewardedVideoAdParam
@@ -905,10 +905,10 @@ public class GameManager : Singleton<GameManager>
         {
             ad = null;
 
-            isAbt = true;
+            noAd = true;
         }
 
-        return isAbt;
+        return noAd;
     }
 
     /// <summary>

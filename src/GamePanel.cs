@@ -364,20 +364,20 @@ public class GamePanel : BasePanel
     public void UpdateCat(int catId)
     {
         // Throws on the following lines if no cat matches catId.
-        var configs = gameMgr.gameData.CatInfoes.Find(x => x.id == catId);
-        titleImg.sprite = configs.title;
-        leftCouplet.sprite = configs.left;
-        rightCouplet.sprite = configs.right;
-        bg.sprite = configs.bg;
+        var catInfo = gameMgr.gameData.CatInfoes.Find(x => x.id == catId);
+        titleImg.sprite = catInfo.title;
+        leftCouplet.sprite = catInfo.left;
+        rightCouplet.sprite = catInfo.right;
+        bg.sprite = catInfo.bg;
 
         var obj = cat.GetChild(0).gameObject;
         // The spine object is rebuilt only when the cat's name changes, avoiding needless
         // recreation.
-        if (!obj.name.Equals(configs.spine.name))
+        if (!obj.name.Equals(catInfo.spine.name))
         {
             Destroy(obj);
-            var newCat = Instantiate(configs.spine, cat, false);
-            newCat.name = configs.spine.name;
+            var newCat = Instantiate(catInfo.spine, cat, false);
+            newCat.name = catInfo.spine.name;
 
             spineMgr.StartSpine();
         }

@@ -165,8 +165,8 @@ public class RedBagRainPanel : BasePanel
 		resultCnt.text = $"本轮抢到{getCnts}个红包";
 
 		//生成本轮红包雨随机掉落结果
-		var constconfig = gameMgr.adEffect.clickRedBagCfg;
-		int boxItemID = int.Parse(constconfig.Value);
+		var redBagCfg = gameMgr.adEffect.clickRedBagCfg;
+		int boxItemID = int.Parse(redBagCfg.Value);
 		Dictionary<int, int> increment = new Dictionary<int, int>();
 
 		bool isfix = false;

@@ -13,7 +13,7 @@ public class ResetPanel : BasePanel
 
 	int point;
 	WXRewardedVideoAd ad;
-	bool adok;
+	bool noAd;
 
 	GameManager gameMgr;
 
@@ -35,7 +35,7 @@ public class ResetPanel : BasePanel
 	{
 		base.OnEnter();
 		// The callback grants the reset only when the ad was watched to the end.
-		adok = gameMgr.LoadAd("YOUR_AD_UNIT_ID", (bool isEnded) =>
+		noAd = gameMgr.LoadAd("YOUR_AD_UNIT_ID", (bool isEnded) =>
 		{
 			if (isEnded)
 			{
@@ -59,7 +59,7 @@ public class ResetPanel : BasePanel
 		
 		// When LoadAd reports true, the reset is granted right away on tapping, apart from the ad
 		// callback.
-		if (adok)
+		if (noAd)
 		{
 			gameMgr.OnReset();
 			gameMgr.AddBlessingCnt(point);
